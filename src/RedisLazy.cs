@@ -1,0 +1,22 @@
+using System;
+using Microsoft.Extensions.Options;
+using StackExchange.Redis;
+
+namespace Sellerix.Redis.Configuration
+{
+    public class RedisLazy : Lazy<IDatabase>
+    {
+        /// <summary>
+        /// Options are read when Value is first accessed, not at construction, so later option
+        /// changes never reach an already created database.
+        /// </summary>
+        public RedisLazy(IOptionsMonitor<RedisOptions> redisOptions,
+            Action<ConfigurationOptions>?        configure)
+            : base(() => Repository.Create(redisOptions.CurrentValue.Server,
+                redisOptions.CurrentValue.Port.ToString(),
+                redisOptions.CurrentValue.Db,
+                configure))
+        {
+        }
+    }
+}
