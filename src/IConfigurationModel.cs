@@ -1,0 +1,7 @@
+namespace Sellerix.Configuration.Interfaces
+{
+    public interface IConfigurationModel
+    {
+        string SectionName { get; }
+    }
+}
