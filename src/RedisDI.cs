@@ -33,7 +33,7 @@ namespace Sellerix.Redis.Configuration
 
                 case ServiceLifetime.Scoped:
                     // Each scope builds its own RedisLazy, so the first use in every scope creates
-                    // a new connection.
+                    // a new connection, closed when the scope ends.
                     service.AddScoped<RedisLazy>(provider =>
                         new RedisLazy(provider.GetRequiredService<IOptionsMonitor<RedisOptions>>(), configure));
                     break;

@@ -4,7 +4,7 @@ using StackExchange.Redis;
 
 namespace Sellerix.Redis.Configuration
 {
-    public class RedisLazy : Lazy<IDatabase>
+    public class RedisLazy : Lazy<IDatabase>, IDisposable
     {
         /// <summary>
         /// Options are read when Value is first accessed, not at construction, so later option
@@ -17,6 +17,17 @@ namespace Sellerix.Redis.Configuration
                 redisOptions.CurrentValue.Db,
                 configure))
         {
+        }
+
+        /// <summary>
+        /// Closes the connection when the container ends this RedisLazy's lifetime.
+        /// </summary>
+        public void Dispose()
+        {
+            if (IsValueCreated)
+            {
+                Value.Multiplexer.Dispose();
+            }
         }
     }
 }

@@ -24,10 +24,13 @@ namespace Sellerix.Redis.Configuration.Tests
         [Fact]
         public void ValueOpensTheConfiguredDatabase()
         {
-            var db = Build("6379").GetRequiredService<RedisLazy>().Value;
+            var scope = Build("6379").CreateScope();
+            var db = scope.ServiceProvider.GetRequiredService<RedisLazy>().Value;
             Assert.Equal(3, db.Database);
             db.StringSet("redis-lazy-test", "written");
             Assert.Equal("written", (string?)db.StringGet("redis-lazy-test"));
+            scope.Dispose();
+            Assert.False(db.Multiplexer.IsConnected);
         }
 
         [Theory]
