@@ -11,7 +11,7 @@ namespace Sellerix.Redis.Configuration
         /// changes never reach an already created database.
         /// </summary>
         public RedisLazy(IOptionsMonitor<RedisOptions> redisOptions,
-            Action<ConfigurationOptions>?        configure)
+            Action<ConfigurationOptions>? configure)
             : base(() => Repository.Create(redisOptions.CurrentValue.Server,
                 redisOptions.CurrentValue.Port.ToString(),
                 redisOptions.CurrentValue.Db,
